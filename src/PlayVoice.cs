@@ -313,13 +313,13 @@ namespace TalkingCalculator
         /**
          * PlayType specifies whether it should play voices synchronously or asynchronously (SYNC = true)
          */
-        public void playFile(string fileName, bool playType)
+        public virtual void playFile(string fileName, bool playType)
         {
             // Define folder path
             string location = wavFolder + Language + "\\" + fileName + WAV_EXTENSION;
             // File name containing sounds     
             SoundPlayer myPlayer = new SoundPlayer();
-            myPlayer.SoundLocation = location;
+            myPlayer.SoundLocation = System.IO.Path.GetFullPath(location);
             try
             {
                 // A synchronous play blocks until the clip ends, which keeps a sequence of clips
