@@ -42,18 +42,13 @@ namespace TalkingCalculator.Tests
             if (settings != null)
             {
                 Directory.CreateDirectory(Path.Combine(configHome, "TalkingCalculator"));
-                File.WriteAllText(iniPath(), "[General]\n" + settings);
+                File.WriteAllText(Path.Combine(configHome, "TalkingCalculator", "TalkingCalculator.ini"), "[General]\n" + settings);
             }
             Form = new TalkingCalculator();
             FieldInfo voiceField = typeof(TalkingCalculator).GetField("pv", BindingFlags.NonPublic | BindingFlags.Instance);
             Voice.Language = ((PlayVoice)voiceField.GetValue(Form)).Language;
             voiceField.SetValue(Form, Voice);
             Form.Show();
-        }
-
-        private string iniPath()
-        {
-            return Path.Combine(configHome, "TalkingCalculator", "TalkingCalculator.ini");
         }
 
         public string setting(string key)
