@@ -81,9 +81,7 @@ namespace TalkingCalculator
                     playOperation("-", playType);
                 }
                 // The sign has already been spoken, so only the magnitude is split into blocks.
-                // Math.Abs throws on long.MinValue, and the catch swallows that too.
-                number = Math.Abs(number);
-                numberToPlay = number.ToString();
+                numberToPlay = Math.Abs((decimal)number).ToString();
 
                 string[] blocks = StringUtil.numberToBlocks(numberToPlay);
                 for (int i = 0; i < blocks.Length; i++)

@@ -241,12 +241,17 @@ namespace TalkingCalculator
                         pv.playNumber(operand.Text.Substring(selStart, 1), false);
                     }
                 }
-                else
+                else if (selStart >= 0)
                 {
-                    // Setting Text raises TextChanged again before the caret is restored, so the
-                    // nested call sees valid input and does not echo.
+                    // Setting Text raises TextChanged again with the caret at 0, so the nested call
+                    // neither removes nor echoes. A paste can leave more bad characters, which are
+                    // checked again once the caret is restored.
                     operand.Text = input.Remove(selStart, 1);
                     operand.SelectionStart = selStart;
+                    if (!FieldChecker.hasNumberValue(operand.Text))
+                    {
+                        handleOperandTextChange(operand);
+                    }
                 }
             }
         }

@@ -28,7 +28,10 @@ namespace TalkingCalculator.Tests
         {
             using (Calculator calc = new Calculator())
             {
-                calc.type("5x/0\r");
+                calc.type("5x");
+                // A paste arrives as one change of several characters.
+                calc.box("operand1").SelectedText = "ab";
+                calc.type("/0\r");
                 Assert.Equal("5", calc.box("operand1").Text);
                 Assert.Equal("0", calc.box("operand2").Text);
                 Assert.Equal("", calc.box("result").Text);
