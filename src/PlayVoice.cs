@@ -101,13 +101,13 @@ namespace TalkingCalculator
         /**
          * NumberToPlay is number as string of any size
          * 
-         * BlockType is value of one block
+         * PowerOf10 is the power of ten of the block, e.g. 3 for thousands
          * 
-         * TotalNumberOfNlockTypes is number of blocks on which number is divided
+         * TotalNumberOfBlocks is number of blocks on which number is divided
          * 
          * PlayType specifies whether it should play voices synchronously or asynchronously (SYNC = true)
          */
-        private void playNumberBlock(string numberToPlay, int blockType, int totalNumberOfBlockTypes, bool playType)
+        private void playNumberBlock(string numberToPlay, int powerOf10, int totalNumberOfBlocks, bool playType)
         {
             long number = Convert.ToInt64(numberToPlay);
             numberToPlay = number.ToString();
@@ -118,7 +118,7 @@ namespace TalkingCalculator
             if (number > 100 && Decimal.Remainder(number, 100) != 0)
             {
                 playFile(numberToPlay.Substring(0, 1) + "00", playType);
-                playNumberBlock(numberToPlay.Substring(1, 2), blockType, SKIP_10_POWER, playType);
+                playNumberBlock(numberToPlay.Substring(1, 2), powerOf10, SKIP_10_POWER, playType);
             }
             else
             {
@@ -127,7 +127,7 @@ namespace TalkingCalculator
                 if (number > 20 && Decimal.Remainder(number, 10) != 0)
                 {
                     playFile(numberToPlay.Substring(0, 1) + "0", playType);
-                    playNumberBlock(numberToPlay.Substring(1, 1), blockType, SKIP_10_POWER, playType);
+                    playNumberBlock(numberToPlay.Substring(1, 1), powerOf10, SKIP_10_POWER, playType);
                 }
                 else
                 {
@@ -137,7 +137,7 @@ namespace TalkingCalculator
                         {
                             // For Serbian, Croatian and Macedonian, 1 and 2 before thousands,
                             // billions and 10^15 use an "alt" clip, e.g. "1alt" for 1000.
-                            if (3.Equals(blockType) || 9.Equals(blockType) || 15.Equals(blockType))
+                            if (3.Equals(powerOf10) || 9.Equals(powerOf10) || 15.Equals(powerOf10))
                             {
                                 if (number < 3)
                                 {
@@ -162,7 +162,7 @@ namespace TalkingCalculator
                     {
                         // A zero block is silent unless it is the only block, so "0" is spoken but
                         // the zeros in "1000" are not.
-                        if (1.Equals(totalNumberOfBlockTypes))
+                        if (1.Equals(totalNumberOfBlocks))
                         {
                             playFile(numberToPlay, playType);
                         }
@@ -172,27 +172,27 @@ namespace TalkingCalculator
 
             // The power word is skipped for recursive calls, for the lowest block and for zero
             // blocks, so "1000000" says only "1" and "10^6".
-            if (totalNumberOfBlockTypes != SKIP_10_POWER && blockType > 0 && number != 0)
+            if (totalNumberOfBlocks != SKIP_10_POWER && powerOf10 > 0 && number != 0)
             {
                 string grammar = "";
                 if (logicLikeRS())
                 {
-                    string firstFromTheRight = "";
+                    string tensDigit = "";
                     // Single-digit blocks have no tens digit, so it stays empty and counts as "not
                     // 1"; only 11 to 19 keep the tens digit at "1".
                     if (number > 9)
                     {
-                        firstFromTheRight = numberToPlay.Substring(numberToPlay.Length - 2, 1);
+                        tensDigit = numberToPlay.Substring(numberToPlay.Length - 2, 1);
                     }
-                    string secondFromTheRight = numberToPlay.Substring(numberToPlay.Length - 1, 1);
+                    string unitsDigit = numberToPlay.Substring(numberToPlay.Length - 1, 1);
                     // Thousands take suffix "e" after 2, 3 or 4 unless the tens digit is 1, so 22
                     // gives "e" and 12 gives none.
-                    if (3.Equals(blockType))
+                    if (3.Equals(powerOf10))
                     {
-                        if (!("1".Equals(firstFromTheRight)) &&
-                             ("2".Equals(secondFromTheRight) ||
-                              "3".Equals(secondFromTheRight) ||
-                              "4".Equals(secondFromTheRight)))
+                        if (!("1".Equals(tensDigit)) &&
+                             ("2".Equals(unitsDigit) ||
+                              "3".Equals(unitsDigit) ||
+                              "4".Equals(unitsDigit)))
                         {
                             grammar = "e";
                         }
@@ -202,19 +202,19 @@ namespace TalkingCalculator
                         // 10^9 and 10^15 default to "i", take "e" after 2 to 4 and none after 1,
                         // except in the teens. Every other power defaults to "a", with none after
                         // 1.
-                        if (9.Equals(blockType) || 15.Equals(blockType))
+                        if (9.Equals(powerOf10) || 15.Equals(powerOf10))
                         {
                             grammar = "i";
-                            if (!("1".Equals(firstFromTheRight)) && ("1".Equals(secondFromTheRight)))
+                            if (!("1".Equals(tensDigit)) && ("1".Equals(unitsDigit)))
                             {
                                 grammar = "";
                             }
                             else
                             {
-                                if (!("1".Equals(firstFromTheRight)) && 
-                                    ("2".Equals(secondFromTheRight) ||
-                                     "3".Equals(secondFromTheRight) ||
-                                     "4".Equals(secondFromTheRight)))
+                                if (!("1".Equals(tensDigit)) && 
+                                    ("2".Equals(unitsDigit) ||
+                                     "3".Equals(unitsDigit) ||
+                                     "4".Equals(unitsDigit)))
                                 {
                                     grammar = "e";
                                 }
@@ -223,7 +223,7 @@ namespace TalkingCalculator
                         else
                         {
                             grammar = "a";
-                            if (!("1".Equals(firstFromTheRight)) && ("1".Equals(secondFromTheRight)))
+                            if (!("1".Equals(tensDigit)) && ("1".Equals(unitsDigit)))
                             {
                                 grammar = "";
                             }
@@ -234,24 +234,24 @@ namespace TalkingCalculator
                 {
                     if (logicLikeMK())
                     {
-                        string firstFromTheRight = "";
+                        string tensDigit = "";
                         if (number > 9)
                         {
-                            firstFromTheRight = numberToPlay.Substring(numberToPlay.Length - 2, 1);
+                            tensDigit = numberToPlay.Substring(numberToPlay.Length - 2, 1);
                         }
-                        string secondFromTheRight = numberToPlay.Substring(numberToPlay.Length - 1, 1);
+                        string unitsDigit = numberToPlay.Substring(numberToPlay.Length - 1, 1);
                         // Macedonian uses "i" by default, none after 1, and "a" after 2 only for
                         // 10^6 and 10^12, always excluding the teens.
                         grammar = "i";
-                        if (!("1".Equals(firstFromTheRight)) && ("1".Equals(secondFromTheRight)))
+                        if (!("1".Equals(tensDigit)) && ("1".Equals(unitsDigit)))
                         {
                             grammar = "";
                         }
                         else
                         {
-                            if (!("1".Equals(firstFromTheRight)) && ("2".Equals(secondFromTheRight)))
+                            if (!("1".Equals(tensDigit)) && ("2".Equals(unitsDigit)))
                             {
-                                if (6.Equals(blockType) || 12.Equals(blockType))
+                                if (6.Equals(powerOf10) || 12.Equals(powerOf10))
                                 {
                                     grammar = "a";
                                 }
@@ -260,7 +260,7 @@ namespace TalkingCalculator
                     }
                 }
                 // The clip name is the power plus its suffix, e.g. "10^3e".
-                playFile("10^" + blockType + grammar, playType);
+                playFile("10^" + powerOf10 + grammar, playType);
             }
         }
 
