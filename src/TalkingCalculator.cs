@@ -14,7 +14,7 @@ namespace TalkingCalculator
         private const string CONF_SECTION_NAME_GENERAL = "General";
         private const string CONF_KEY_NAME_LANGUAGE = "Language";
         private const string WAV_FOLDER = @"WAV\";
-        private const string CONF_KEY_NAME_SILENTSTART = "StartupSound";
+        private const string CONF_KEY_NAME_STARTUPSOUND = "StartupSound";
         private const string CONF_KEY_NAME_KEYECHO = "KeyEcho";
 
         private string[] SupportedLanguages = { "EN", "RS", "HR", "MK" };
@@ -30,7 +30,7 @@ namespace TalkingCalculator
             APP_CONF_FOLDER, APP_CONF_FILE);
         private PlayVoice pv = new PlayVoice(WAV_FOLDER);
 
-        private String silentStart = "";
+        private String startupSound = "";
         private String keyEcho = "";
 
         public TalkingCalculator()
@@ -163,7 +163,7 @@ namespace TalkingCalculator
         private void IniInitialization()
         {
             pv.Language = initializeFromSettings(CONF_SECTION_NAME_GENERAL, CONF_KEY_NAME_LANGUAGE, DEFAULT_LANGUAGE);
-            silentStart = ini.readValue(CONF_SECTION_NAME_GENERAL, CONF_KEY_NAME_SILENTSTART, "");
+            startupSound = ini.readValue(CONF_SECTION_NAME_GENERAL, CONF_KEY_NAME_STARTUPSOUND, "");
             keyEcho = ini.readValue(CONF_SECTION_NAME_GENERAL, CONF_KEY_NAME_KEYECHO, "");
         }
 
@@ -386,7 +386,7 @@ namespace TalkingCalculator
             pv.Language = lang;
             // The choice is saved at once and then announced.
             ini.writeValue(CONF_SECTION_NAME_GENERAL, CONF_KEY_NAME_LANGUAGE, lang);
-            pv.playFile("language", false);
+            pv.playFile(PlayVoice.LANGUAGE_FILENAME, false);
         }
 
         private void toggleLanguageNext()
@@ -425,7 +425,7 @@ namespace TalkingCalculator
         private void TalkingCalculator_Load(object sender, System.EventArgs e)
         {
             // Only the exact value "0" suppresses the welcome sound.
-            if (!"0".Equals(silentStart))
+            if (!"0".Equals(startupSound))
             {
                 pv.playFile("welcome", false);
             }
